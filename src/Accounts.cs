@@ -75,7 +75,7 @@ namespace ZendeDor.TradeManager
                 disposed = true;
                 // FinalReleaseComObject drops every runtime reference to the list, so m_src cannot
                 // be used after this.
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_src);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(m_src)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_src);
             }
 
             #endregion IDisposable Members

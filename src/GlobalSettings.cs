@@ -6,7 +6,6 @@ using SimplesNet.GridUISettings;
 using ZendeDor;
 using CustomControls;
 using ZendeDor.TradeManager.Binding;
-using ZendeDor.TradeManager.TestingProxy;
 
 namespace ZendeDor.TradeManager
 {

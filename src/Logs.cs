@@ -55,7 +55,7 @@ namespace ZendeDor.TradeManager
                     return;
 
                 disposed = true;
-                Marshal.ReleaseComObject(m_src);
+                if (Marshal.IsComObject(m_src)) Marshal.ReleaseComObject(m_src);
             }
         }
 
@@ -90,8 +90,7 @@ namespace ZendeDor.TradeManager
         /// </summary>
         public override void Dispose()
         {
-            // The check relies on a disposed flag that is not shown here as being set, so repeated
-            // calls can reach the releases again.
+            // base.Dispose sets the disposed flag, so a repeated call returns here.
             if (disposed)
                 return;
 
@@ -107,7 +106,7 @@ namespace ZendeDor.TradeManager
 
             base.Dispose();
 
-            Marshal.ReleaseComObject(m_logs_src);
+            if (Marshal.IsComObject(m_logs_src)) Marshal.ReleaseComObject(m_logs_src);
         }
 
 

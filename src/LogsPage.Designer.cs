@@ -308,7 +308,7 @@ namespace ZendeDor.TradeManager
 
             public override void Initialize(TradeManager _tm)
             {
-                m_coll = _tm.Logs;
+                m_coll = (Logs)_tm.Logs;
                 base.Initialize(m_coll, (Log x, Log y) => y.Time.CompareTo(x.Time));
 
                 BindDateTime2Filter(FromDTPicker, ToDTPicker, m_coll.IntervalFltr);

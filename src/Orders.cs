@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using ATCenterProxy.interop;
-using ZendeDor.Function;
-using ZendeDor.Options;
 
 namespace ZendeDor.TradeManager
 {
@@ -52,7 +50,7 @@ namespace ZendeDor.TradeManager
 
                 disposed = true;
 
-                Marshal.ReleaseComObject(m_src);
+                if (Marshal.IsComObject(m_src)) Marshal.ReleaseComObject(m_src);
             }
         }
         #endregion
@@ -107,7 +105,7 @@ namespace ZendeDor.TradeManager
 
             base.Dispose();
 
-            Marshal.ReleaseComObject(m_order_src);
+            if (Marshal.IsComObject(m_order_src)) Marshal.ReleaseComObject(m_order_src);
         }
 
         void IFilterApplier.Apply(bool sync)

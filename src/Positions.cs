@@ -14,7 +14,7 @@ namespace ZendeDor.TradeManager
     /// Data source over the trading service's open-position list. It adds broker, account and
     /// symbol filters, all registered with a single FiltersManager.
     /// </summary>
-    internal sealed class Positions : DataSource<Position>, IPositions
+    internal sealed class Positions : DataSource<Position>, IPositions, IFilterApplier
     {
         private readonly ITC_OpenPositionList m_src;
         private readonly ListFilterATCPWrapString m_profile_filter, m_accounts_filter, m_symbols_filter;
@@ -99,7 +99,7 @@ namespace ZendeDor.TradeManager
             m_filters_manager.Dispose();
             
             base.Dispose();
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(m_src);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(m_src)) System.Runtime.InteropServices.Marshal.ReleaseComObject(m_src);
         }
 
         #endregion
@@ -160,7 +160,7 @@ namespace ZendeDor.TradeManager
                     return;
                 
                 disposed = true;
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_src);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(m_src)) System.Runtime.InteropServices.Marshal.ReleaseComObject(m_src);
             }
         }
 

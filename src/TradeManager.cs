@@ -98,7 +98,7 @@ namespace ZendeDor.TradeManager
             /// particular situation FinalReleaseComObject() is best choice.
 
             #endregion
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_ATCProxy);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(m_ATCProxy)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_ATCProxy);
             m_ATCProxy = null;
         }
         #endregion

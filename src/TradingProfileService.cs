@@ -138,7 +138,7 @@ namespace ZendeDor.TradeManager{
                 return;
             disposed = true;
             // Releases the COM filter wrapped here; the wrapper must not be used after Dispose.
-            Marshal.ReleaseComObject( m_src );
+            if( Marshal.IsComObject( m_src ) ) Marshal.ReleaseComObject( m_src );
         }
     }
 

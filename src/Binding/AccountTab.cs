@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Collections.Concurrent;
 
 using SimplesNet;
-using ZendeDor.TradeManager.TestingProxy;
 using ZendeDor.TradeManager.Binding.DataGridCustoms;
 
 

@@ -216,7 +216,7 @@ namespace ZendeDor.TradeManager.Binding
 
         #endregion
 
-        protected override GridUISettings.GridSettingsRegistry GridSettings { get { return SettingsInstance.OPTOrders_Grid; } }
+        protected override SimplesNet.GridUISettings.GridSettingsRegistry GridSettings { get { return SettingsInstance.OPTOrders_Grid; } }
 
 		private Panel SettingsPanel;
 		private ComboBox AccountFilter;

@@ -65,7 +65,7 @@ namespace ZendeDor.TradeManager.Binding
         public override void Initialize(TradeManager _tm)
 		{
             m_tm = _tm;
-		    m_coll = _tm.Orders;
+		    m_coll = (Orders)_tm.Orders;
             // This must come after m_coll is assigned. The UseMapping setter writes straight
             // through to m_coll, so calling it earlier would dereference a null collection.
             this.UseMapping = false;

@@ -254,7 +254,7 @@ namespace ZendeDor.TradeManager.Binding
             FrozeCoumns(new string[] {
                 "Profile",
                 "Account",
-                "Symbol"
+                "SymbolStr"
             });
         }
         protected override void OnSizeChanged(EventArgs e)

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using VisualLibrary;
 
 #endregion
 
@@ -247,7 +246,7 @@ namespace ZendeDor.TradeManager.Binding
             PositionPage.Padding = new System.Windows.Forms.Padding(3);
             PositionPage.Size = new System.Drawing.Size(945, 353);
             PositionPage.TabIndex = 1;
-            PositionPage.Text = ZendeDor.TradeManager.Binding.Resource.TradeManagerControl_InitializeComponent_Positions;
+            PositionPage.Text = ZendeDor.TradeManager.Resource.TradeManagerControl_InitializeComponent_Positions;
             PositionPage.UseVisualStyleBackColor = true;
             // 
             // OrdersPage
@@ -257,7 +256,7 @@ namespace ZendeDor.TradeManager.Binding
             OrdersPage.Padding = new System.Windows.Forms.Padding(3);
             OrdersPage.Size = new System.Drawing.Size(945, 353);
             OrdersPage.TabIndex = 2;
-            OrdersPage.Text = ZendeDor.TradeManager.Binding.Resource.TradeManagerControl_InitializeComponent_Orders;
+            OrdersPage.Text = ZendeDor.TradeManager.Resource.TradeManagerControl_InitializeComponent_Orders;
             OrdersPage.UseVisualStyleBackColor = true;
             // 
             // LogsPage
@@ -267,7 +266,7 @@ namespace ZendeDor.TradeManager.Binding
             LogsPage.Padding = new System.Windows.Forms.Padding(3);
             LogsPage.Size = new System.Drawing.Size(945, 353);
             LogsPage.TabIndex = 3;
-            LogsPage.Text = ZendeDor.TradeManager.Binding.Resource.TradeManagerControl_InitializeComponent_Logs;
+            LogsPage.Text = ZendeDor.TradeManager.Resource.TradeManagerControl_InitializeComponent_Logs;
             LogsPage.UseVisualStyleBackColor = true;
             // 
             // TradeManagerControl
