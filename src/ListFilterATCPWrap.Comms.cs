@@ -334,16 +334,16 @@ namespace ZendeDor.TradeManager
                             break;
                         // сообщения о событиях
                         case ETM_ChangeTypeOfEvent.trmReloadStarted:
-                            // The reload-start notice raises the eq handlers, which are the
-                            // ReloadFinished subscribers.
-                            if (!object.ReferenceEquals(null, eq))
-                                eq(this, EventArgs.Empty);
-                            break;
-                        case ETM_ChangeTypeOfEvent.trmReloadFinished:
-                            // The reload-finish notice raises the ep handlers, which are the
+                            // The reload-start notice raises the ep handlers, which are the
                             // ReloadStarted subscribers.
                             if (!object.ReferenceEquals(null, ep))
                                 ep(this, EventArgs.Empty);
+                            break;
+                        case ETM_ChangeTypeOfEvent.trmReloadFinished:
+                            // The reload-finish notice raises the eq handlers, which are the
+                            // ReloadFinished subscribers.
+                            if (!object.ReferenceEquals(null, eq))
+                                eq(this, EventArgs.Empty);
                             break;
                     }
                 }

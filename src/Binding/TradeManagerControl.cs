@@ -108,8 +108,8 @@ namespace ZendeDor.TradeManager.Binding
             {
                 // Page data arriving from a workspace load should not be reported back as a user
                 // change through WSPContentChanged.
-                m_dont_fire_wsp_changes = true;
                 AccountsManagerControl_Load(null, null);
+                m_dont_fire_wsp_changes = true;
                 try
                 {
                     PersistDataStg.Load(value, this, (page, data)=>{page.WspPersistData = data; });
