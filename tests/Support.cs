@@ -91,8 +91,13 @@ quote Symbol=ES;Bid=10.25;Ask=10.5
             return Tabs.TabPages.OfType<T>().Single();
         }
 
+        /// <summary>
+        /// The page's grid, with its tab brought to the front as a user looks at it.
+        /// </summary>
         public DataGridViewControl Grid<T>() where T : BasePage
         {
+            Tabs.SelectedTab = Page<T>();
+            Application.DoEvents();
             return Page<T>().Controls.OfType<DataGridViewControl>().Single();
         }
 

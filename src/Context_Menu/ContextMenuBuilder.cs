@@ -116,6 +116,9 @@ namespace ZendeDor.TradeManager.Context_Menu
                 m_cmd_factory = mCmdFactory;
                 m_grid        = mGrid;
                 m_id          = mId;
+                // The page rebuilds its menu while the menu opens, after the Opening handlers
+                // were taken, so a new item takes its state here.
+                Enabled       = Cmd.Enabled;
             
                 menu.Opening += (sender, args) =>
                 {
