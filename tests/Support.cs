@@ -46,6 +46,8 @@ quote Symbol=ES;Bid=10.25;Ask=10.5
             GlobalSettings.RegistryPath = @"TradeManagerTests\" + Guid.NewGuid().ToString("N");
         }
 
+        public static GlobalSettings Settings { get { return GlobalSettings.Instance; } }
+
         public static void Use(string data = Default)
         {
             var path = Path.Combine(Path.GetTempPath(), "tm-tests-data.txt");

@@ -14,7 +14,7 @@ namespace Tests
     /// </summary>
     public class TabsTests
     {
-        private static GlobalSettings Settings { get { return GlobalSettings.Instance; } }
+        private static GlobalSettings Settings { get { return Data.Settings; } }
 
         [Fact]
         public void Window_shows_the_four_tabs()

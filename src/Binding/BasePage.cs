@@ -348,7 +348,15 @@ namespace ZendeDor.TradeManager.Binding
                 write_content(writer, Grid.Rows);
             }
             
-            Process.Start(new ProcessStartInfo(file_path) {Verb = "Open"});
+            try
+            {
+                Process.Start(new ProcessStartInfo(file_path) {Verb = "Open"});
+            }
+            catch (Win32Exception)
+            {
+                // Mono cannot open a document by its shell; the desktop's handler opens it.
+                Process.Start("xdg-open", "\"" + file_path + "\"");
+            }
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the CustomControls library's grid, which no registry serves: a DataGridView bound
 // to the source that a page hands it, whose column layout can be saved and restored.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
@@ -75,6 +76,7 @@ namespace CustomControls
             }
             set
             {
+                var order = new List<DataGridViewColumn>();
                 foreach (var i in Enumerable.Range(0, value.Names.Length).OrderBy(i => value.DisplayIndexes[i]))
                 {
                     var column = Columns[value.Names[i]];
@@ -82,7 +84,15 @@ namespace CustomControls
                         continue;
                     column.Width = value.Widths[i];
                     column.Visible = value.Visible[i];
-                    column.DisplayIndex = Math.Min(value.DisplayIndexes[i], Columns.Count - 1);
+                    order.Add(column);
+                }
+                for (int p = 0; p < order.Count; ++p)
+                {
+                    order[p].DisplayIndex = p;
+                    // Mono leaves a column behind the one in its place when that one comes first in
+                    // the collection: that one moves to the end then.
+                    if (order[p].DisplayIndex != p)
+                        Columns.Cast<DataGridViewColumn>().Single(c => c.DisplayIndex == p).DisplayIndex = Columns.Count - 1;
                 }
             }
         }
