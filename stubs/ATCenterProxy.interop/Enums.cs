@@ -47,7 +47,7 @@ namespace ATCenterProxy.interop
         ETM_OTIF_IOC, ETM_OTIF_FOK, ETM_OTIF_AON, ETM_OTIF_IntraDay
     }
 
-    public enum ETM_ConnectionChanged { ETM_CC_Disconnected, ETM_CC_Connecting, ETM_CC_Connected }
+    public enum ETM_ConnectionChanged { ETM_CC_Disconnected, ETM_CC_Connected }
 
     public enum ETM_Commands
     {
@@ -58,8 +58,8 @@ namespace ATCenterProxy.interop
     [Flags]
     public enum MTPA_ModifiableOrderFields
     {
-        MTPA_MOF_None = 0, MTPA_MOF_Contracts = 1, MTPA_MOF_LimitPrice = 2, MTPA_MOF_StopPrice = 4
+        MTPA_MOF_Contracts = 1, MTPA_MOF_LimitPrice = 2, MTPA_MOF_StopPrice = 4
     }
 
-    public enum MTPA_OCOGroupType { MTPA_OCO_Cancel, MTPA_OCO_Reduce }
+    public enum MTPA_OCOGroupType { MTPA_OCO_Cancel }
 }
