@@ -55,10 +55,13 @@ quote Symbol=ES;Bid=10.25;Ask=10.5
             Environment.SetEnvironmentVariable("STANDIN_DATA", path);
         }
 
-        public static TradeManager Manager(bool explicit_events = true)
+        /// <summary>
+        /// A manager with explicit event processing, as a caller makes it.
+        /// </summary>
+        public static TradeManager Manager()
         {
             Use();
-            return new TradeManager(explicit_events, false);
+            return new TradeManager();
         }
     }
 
