@@ -126,5 +126,13 @@ namespace Tests
             Assert.True(w.Control.IsDisposed);
             Assert.Null(tm.RawImpl);
         }
+
+        [Fact]
+        public void An_alert_page_holds_its_grid_and_disposes_quietly()
+        {
+            var page = new AlertPage("Alerts");
+            Assert.IsType<CustomControls.DataGridViewControl>(page.Controls.Cast<Control>().Single());
+            Assert.Null(Record.Exception(() => page.Dispose()));
+        }
     }
 }

@@ -34,12 +34,21 @@ namespace ZendeDor.TradeManager.Binding
 		/// </summary>
 		private void InitializeComponent ()
 		{
+			this.Grid = new CustomControls.DataGridViewControl ();
+			((System.ComponentModel.ISupportInitialize) (this.Grid)).BeginInit ();
 			this.SuspendLayout ();
+			// 
+			// Grid
+			// 
+			this.Grid.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.Grid.Name = "Grid";
 			// 
 			// AlertPage
 			// 
+			this.Controls.Add (this.Grid);
 			this.Name = "AlertPage";
 			this.Size = new System.Drawing.Size (952, 333);
+			((System.ComponentModel.ISupportInitialize) (this.Grid)).EndInit ();
 			this.ResumeLayout (false);
 
 		}
