@@ -108,19 +108,18 @@ namespace ZendeDor.TradeManager
         }
 
         /// <summary>
-        /// Each raw item is converted first so that its key uses the same get_id as insertion. IDs
-        /// that are not present are ignored, yet they are still reported in Deleted.
+        /// Every raw item is converted first, so a failed conversion leaves the map as it was, and
+        /// its key uses the same get_id as insertion. IDs that are not present are ignored, yet
+        /// they are still reported in Deleted.
         /// </summary>
         private void _remove_impl(object[] _items)
         {
             var items = new T[_items.Length];
 
             for (int i = 0; i < _items.Length; i++)
-            {
-                T o;
-                items[i] = o = _create_obj(_items[i]);
+                items[i] = _create_obj(_items[i]);
+            foreach (T o in items)
                 m_items.Remove(get_id(o));
-            }
 
             _fire_event(Deleted, items);
         }
@@ -137,9 +136,10 @@ namespace ZendeDor.TradeManager
             var new_items = new List<T>(_items.Length);
             var changed_items = new List<T>(_items.Length);
 
-            // If one batch holds the same ID twice, the later item wins in the map and both copies
-            // are reported. The second copy lands in the changed list.
-            foreach (var item in _items.Select(item => _create_obj(item)))
+            // All items are converted before the map changes. If one batch holds the same ID twice,
+            // the later item wins in the map and both copies are reported. The second copy lands
+            // in the changed list.
+            foreach (var item in _items.Select(item => _create_obj(item)).ToArray())
             {
                 if (m_items.ContainsKey(get_id(item)))
                     changed_items.Add(item);

@@ -303,8 +303,9 @@ namespace ZendeDor.TradeManager
             // FinishChanging, even if processing fails.
             try
             {
-                if (!object.ReferenceEquals(null, en))
-                    en(this, EventArgs.Empty);
+                EventHandler h_en = en;
+                if (!object.ReferenceEquals(null, h_en))
+                    h_en(this, EventArgs.Empty);
 
                 // Errors from a single notice are traced and not rethrown, so the COM source does
                 // not see them.
@@ -336,14 +337,16 @@ namespace ZendeDor.TradeManager
                         case ETM_ChangeTypeOfEvent.trmReloadStarted:
                             // The reload-start notice raises the ep handlers, which are the
                             // ReloadStarted subscribers.
-                            if (!object.ReferenceEquals(null, ep))
-                                ep(this, EventArgs.Empty);
+                            EventHandler h_ep = ep;
+                            if (!object.ReferenceEquals(null, h_ep))
+                                h_ep(this, EventArgs.Empty);
                             break;
                         case ETM_ChangeTypeOfEvent.trmReloadFinished:
                             // The reload-finish notice raises the eq handlers, which are the
                             // ReloadFinished subscribers.
-                            if (!object.ReferenceEquals(null, eq))
-                                eq(this, EventArgs.Empty);
+                            EventHandler h_eq = eq;
+                            if (!object.ReferenceEquals(null, h_eq))
+                                h_eq(this, EventArgs.Empty);
                             break;
                     }
                 }
@@ -354,8 +357,9 @@ namespace ZendeDor.TradeManager
             }
             finally
             {
-                if (!object.ReferenceEquals(null, eo))
-                    eo(this, EventArgs.Empty);
+                EventHandler h_eo = eo;
+                if (!object.ReferenceEquals(null, h_eo))
+                    h_eo(this, EventArgs.Empty);
             }
         }
 

@@ -44,9 +44,10 @@ namespace ZendeDor.TradeManager
         /// </summary>
         private void fire_change()
         {
-            // Raises on the caller's thread, with no copy taken of the handler list first.
-            if (!object.ReferenceEquals(em, null))
-                em(this, EventArgs.Empty);
+            // Raises on the caller's thread, from one copy of the handler list.
+            EventHandler h_em = em;
+            if (!object.ReferenceEquals(h_em, null))
+                h_em(this, EventArgs.Empty);
         }
     }
 }

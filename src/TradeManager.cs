@@ -226,7 +226,7 @@ namespace ZendeDor.TradeManager
         /// </summary>
         public static long GetUniqueID
         {
-            get { return ++UniqueID; }
+            get { return Interlocked.Increment(ref UniqueID); }
         }
 
         //---------------------TradeManager For Studies----------------------
@@ -238,7 +238,7 @@ namespace ZendeDor.TradeManager
         public static TradeManager TMForStudiesInstance(long key)
         {
             if (instanceForStudies == null)
-                instanceForStudies = new Dictionary<long, TradeManager>();
+                Interlocked.CompareExchange(ref instanceForStudies, new Dictionary<long, TradeManager>(), null);
 
             lock (instanceForStudies)
             {

@@ -274,14 +274,17 @@ namespace ZendeDor.TradeManager{
 
         /// <summary>
         /// Keeps the dictionary keyed by profile ID in step with the platform. A repeated Add
-        /// replaces the wrapper under that ID without disposing the old one. A Remove for an
-        /// unknown ID is ignored.
+        /// disposes the wrapper under that ID and replaces it. A Remove for an unknown ID is
+        /// ignored.
         /// </summary>
         void _src_OnItemChanged( ATCenterProxy.interop.ETM_ChangeTypeOfEvent kind_of_changes, object[] _items ) {
             switch( kind_of_changes ) {
                 case ATCenterProxy.interop.ETM_ChangeTypeOfEvent.ETM_ChangeAdd:
                     foreach( var _1 in _items ) {
                         var _2 = (ATCenterProxy.interop.CProfile) _1;
+                        var _3 = default( TradingProfile );
+                        if( m_items.TryGetValue( _2.ID, out _3 ) )
+                            _3.Dispose();
                         m_items[ _2.ID ] = new TradingProfile( _2 );
                     }
                     break;

@@ -79,6 +79,17 @@ namespace Tests
         }
 
         [Fact]
+        public void A_grid_list_takes_a_change_for_an_item_that_it_does_not_hold()
+        {
+            m_platform.Send(ETM_ChangeTypeOfEvent.ctCollection, "1=a");
+            using (var list = new DataSourceBindingATCPWrap<Item>(m_source, (x, y) => string.CompareOrdinal(x.ID, y.ID)))
+            {
+                m_platform.Send(ETM_ChangeTypeOfEvent.ctObjSets, "1=b", "2=c");
+                Assert.Equal(new[] { "1=b", "2=c" }, list.Select(i => i.ToString()));
+            }
+        }
+
+        [Fact]
         public void Start_and_finish_changing_stay_paired_when_a_listener_throws()
         {
             var brackets = new List<string>();

@@ -37,6 +37,10 @@ namespace Tests
                 Assert.Equal(new[] { "S1" }, grid.Rows<Position>().Select(p => p.ID));
                 w.Pick(page, "ProfileFilter", "All");
                 Assert.Equal(new[] { "S1", "S3" }, grid.Rows<Position>().Select(p => p.ID));
+
+                var symbols = w.Find<ComboBox>(page, "SymbolFilter");
+                Assert.Null(Record.Exception(() => symbols.SelectedIndex = -1));
+                Assert.Equal(symbols.SelectedItem, w.Manager.TradingData.Positions.SymbolFltr.CurrentValue);
             }
         }
 

@@ -122,8 +122,10 @@ namespace Tests
         {
             var w = new Window();
             var tm = w.Manager;
+            w.Page<AccountTab>().Initialize(tm);
             Assert.Null(Record.Exception(() => w.Dispose()));
             Assert.True(w.Control.IsDisposed);
+            Assert.False(Settings.OPTAccount_Grid.isPropertyChanged);
             Assert.Null(tm.RawImpl);
         }
 

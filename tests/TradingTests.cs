@@ -78,7 +78,7 @@ namespace Tests
                 grid.ClearSelection();
                 var menu = grid.OpenMenu();
                 Assert.Equal(new[] { "Flatten Everything", "-" }.Concat(s_grid_tools), Texts(menu));
-                Assert.Empty(Enabled(menu));
+                Assert.Equal(new[] { "Flatten Everything" }, Enabled(menu));
 
                 grid.Select(0);
                 menu = grid.OpenMenu();

@@ -78,9 +78,9 @@ namespace ZendeDor.TradeManager.Binding
 
             private void _cb_SelectedValueChanged(object sender, EventArgs e)
             {
-                // SelectedValue can be null when the combo has no selection, and then ToString
-                // throws.
-                m_filter.CurrentValue   = m_cb.SelectedValue.ToString();
+                // SelectedValue is null when the combo has no selection; the filter keeps its value.
+                if (m_cb.SelectedValue != null)
+                    m_filter.CurrentValue   = m_cb.SelectedValue.ToString();
             }
 
 

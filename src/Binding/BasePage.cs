@@ -29,6 +29,7 @@ namespace ZendeDor.TradeManager.Binding
 
         protected ContextMenuStrip m_ctx_body_menu   =  new ContextMenuStrip();
         protected DataGridViewControl  Grid;
+        private Font m_header_font, m_data_font;
 
         protected IDataSource          DataSource;
 
@@ -55,13 +56,15 @@ namespace ZendeDor.TradeManager.Binding
         {
             int standard_height = DisplaySetting.ScaleValue(20);
             int calced_height  =  20;
+            // The fonts made by the previous call are disposed once the new ones are in place.
             using (Graphics buf_graph = CreateGraphics())
+            using (Font old_header_font = m_header_font, old_data_font = m_data_font)
             {
-                Font header_font    =  new Font(GridSettings.FontNameHeader, GridSettings.FontSizeHeader, GridSettings.FontBoldHeader ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point);
+                Font header_font    =  m_header_font  =  new Font(GridSettings.FontNameHeader, GridSettings.FontSizeHeader, GridSettings.FontBoldHeader ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point);
                 Grid.ColumnHeadersDefaultCellStyle.Font  =  header_font;
                 Grid.RowHeadersDefaultCellStyle.Font     =  header_font;
 
-                Grid.DefaultCellStyle.Font               =  new Font(GridSettings.FontNameData, GridSettings.FontSizeData, GridSettings.FontBoldData ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point);
+                Grid.DefaultCellStyle.Font               =  m_data_font  =  new Font(GridSettings.FontNameData, GridSettings.FontSizeData, GridSettings.FontBoldData ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point);
 
                 // Sample text is measured only to get the line height of the data font.
                 var sz              =  buf_graph.MeasureString("Qwerty", Grid.DefaultCellStyle.Font, 500);
@@ -183,6 +186,7 @@ namespace ZendeDor.TradeManager.Binding
                 m_ctx_body_menu.Opening  -=  m_ctx_body_menu_Opening;
             m_ctx_body_menu.Opening+=  m_ctx_body_menu_Opening;
 
+            GridSettings.PropertyChanged  -=  GridSettings_PropertyChanged;
             GridSettings.PropertyChanged  +=  GridSettings_PropertyChanged;
             // Applies the current grid settings straight away rather than waiting for a change.
             GridSettings_PropertyChanged(null, null);

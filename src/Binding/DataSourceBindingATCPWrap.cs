@@ -149,9 +149,11 @@ namespace ZendeDor.TradeManager.Binding
 
             foreach (var entt in entities)
             {
-                // An ID that is not found gives -1, and Items[-1] then throws.
+                // An ID that is not found gives -1: the item is added in its place.
                 idx = index_of_entity(entt);
-                if (need_change_position(Items[idx], entt))
+                if (idx < 0)
+                    InsertItem(place_for_insert(entt), entt);
+                else if (need_change_position(Items[idx], entt))
                 {
                     RemoveItem(idx);
                     InsertItem(place_for_insert(entt), entt);

@@ -47,7 +47,8 @@ namespace ZendeDor.TradeManager.Binding
 
         protected override void Dispose(bool disposed)
         {
-            // Only explicit disposal unhooks the handlers; base.Dispose is not called here.
+            base.Dispose(disposed);
+            // Only explicit disposal unhooks the handlers.
             if (!disposed)
                 return;
 

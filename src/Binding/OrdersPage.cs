@@ -398,10 +398,10 @@ namespace ZendeDor.TradeManager.Binding
                                           this.GridSettings["PositiveQuantityFilled"].Foreground.IntToColor(AlphaType.ConstantNonPremultiplied, ARGBScheme.NativeWPF) :
                                           this.GridSettings["FlatQuantityFilled"].Foreground.IntToColor(AlphaType.ConstantNonPremultiplied, ARGBScheme.NativeWPF));
 
-            this.MakeColoredColumn("LeftContracts", obj => ((Order)obj).FilledContracts > 0 ?
+            this.MakeColoredColumn("LeftContracts", obj => ((Order)obj).LeftContracts > 0 ?
                                                            this.GridSettings["PositiveQuantityLeft"].Background.IntToColor(AlphaType.ConstantNonPremultiplied, ARGBScheme.NativeWPF) :
                                                            this.GridSettings["FlatQuantityLeft"].Background.IntToColor(AlphaType.ConstantNonPremultiplied, ARGBScheme.NativeWPF),
-                                   obj => ((Order)obj).FilledContracts > 0 ?
+                                   obj => ((Order)obj).LeftContracts > 0 ?
                                           this.GridSettings["PositiveQuantityLeft"].Foreground.IntToColor(AlphaType.ConstantNonPremultiplied, ARGBScheme.NativeWPF) :
                                           this.GridSettings["FlatQuantityLeft"].Foreground.IntToColor(AlphaType.ConstantNonPremultiplied, ARGBScheme.NativeWPF));
 

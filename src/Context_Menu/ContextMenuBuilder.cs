@@ -73,9 +73,13 @@ namespace ZendeDor.TradeManager.Context_Menu
                 /// Create aggregate from item
                 public AggCmd(DataGridView mGrid, ETM_Commands mId, ITC_CommandsFactory mCmdFactory)
                 {
-                    // One command per selected row, built from the row's native object. ToArray
-                    // creates them once per AggCmd. A row bound to a type other than T throws.
-                    m_impl = mGrid.SelectedRows.Cast<DataGridViewRow>().Select(dgv_r => (object)((T)dgv_r.DataBoundItem).Object).Select(item=>mCmdFactory.CreateCommand(mId, item)).ToArray();
+                    // Flatten Everything and Cancel All Orders name no row: one command, whatever
+                    // the selection. Others make one command per selected row, built from the
+                    // row's native object. ToArray creates them once per AggCmd. A row bound to a
+                    // type other than T throws.
+                    m_impl = mId == ETM_Commands.TM_Comm_Flatten_Everything || mId == ETM_Commands.TM_Comm_Cancel_All_Orders
+                        ? new[] { mCmdFactory.CreateCommand(mId, null) }
+                        : mGrid.SelectedRows.Cast<DataGridViewRow>().Select(dgv_r => (object)((T)dgv_r.DataBoundItem).Object).Select(item=>mCmdFactory.CreateCommand(mId, item)).ToArray();
                 }
 
                 #endregion
@@ -84,8 +88,8 @@ namespace ZendeDor.TradeManager.Context_Menu
 
                 public bool Enabled
                 {
-                    // Enabled if any selected row's command is enabled. With no rows selected this
-                    // is false, so even Flatten Everything is disabled.
+                    // Enabled if any of the commands is enabled. With no rows selected only Flatten
+                    // Everything and Cancel All Orders can be.
                     get { return m_impl.Any(command=>command.Enabled); }
                 }
 
