@@ -27,10 +27,10 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = em;
+                    snap = m_current_changed;
                     handler = snap + value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref em, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_current_changed, handler, snap));
             }
 
             // Lock-free unsubscribe, using the same retry loop as add.
@@ -40,16 +40,16 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = em;
+                    snap = m_current_changed;
                     handler = snap - value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref em, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_current_changed, handler, snap));
             }
         }
         /// <summary>
         /// Обработчики события изменения текущего значения
         /// </summary>
-        private EventHandler em;
+        private EventHandler m_current_changed;
         /// <summary>
         /// Признак, указывающий, что состояние объекта разрушено
         /// </summary>
@@ -167,10 +167,10 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = en;
+                    snap = m_start_changing;
                     handler = snap + value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref en, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_start_changing, handler, snap));
             }
 
             remove
@@ -179,16 +179,16 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = en;
+                    snap = m_start_changing;
                     handler = snap - value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref en, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_start_changing, handler, snap));
             }
         }
         /// <summary>
         /// Обработчики события началы обработки данных
         /// </summary>
-        private EventHandler en;
+        private EventHandler m_start_changing;
         /// <summary>
         /// Событие завершения обработки данных без пром. уведомлений
         /// </summary>
@@ -200,10 +200,10 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = eo;
+                    snap = m_finish_changing;
                     handler = snap + value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref eo, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_finish_changing, handler, snap));
             }
 
             remove
@@ -212,16 +212,16 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = eo;
+                    snap = m_finish_changing;
                     handler = snap - value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref eo, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_finish_changing, handler, snap));
             }
         }
         /// <summary>
         /// Обработчики завершения обработки данных
         /// </summary>
-        private EventHandler eo;
+        private EventHandler m_finish_changing;
 
         /// <summary>
         /// Событие начала перезагрузки данных
@@ -234,10 +234,10 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = ep;
+                    snap = m_reload_started;
                     handler = snap + value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref ep, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_reload_started, handler, snap));
             }
 
             remove
@@ -246,16 +246,16 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = ep;
+                    snap = m_reload_started;
                     handler = snap - value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref ep, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_reload_started, handler, snap));
             }
         }
         /// <summary>
         /// обработчики начала перезагрузки данных
         /// </summary>
-        private EventHandler ep;
+        private EventHandler m_reload_started;
         /// <summary>
         /// Событие завершения перезагрузки данных
         /// </summary>
@@ -267,10 +267,10 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = eq;
+                    snap = m_reload_finished;
                     handler = snap + value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref eq, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_reload_finished, handler, snap));
             }
 
             remove
@@ -279,16 +279,16 @@ namespace ZendeDor.TradeManager
                 EventHandler snap;
                 do
                 {
-                    snap = eq;
+                    snap = m_reload_finished;
                     handler = snap - value;
                 }
-                while (snap != System.Threading.Interlocked.CompareExchange(ref eq, handler, snap));
+                while (snap != System.Threading.Interlocked.CompareExchange(ref m_reload_finished, handler, snap));
             }
         }
         /// <summary>
         /// обработчики завершения перезагрузки данных
         /// </summary>
-        private EventHandler eq;
+        private EventHandler m_reload_finished;
 
         /// <summary>
         /// Обработчик реакции на события хранилища данных
@@ -303,9 +303,9 @@ namespace ZendeDor.TradeManager
             // FinishChanging, even if processing fails.
             try
             {
-                EventHandler h_en = en;
-                if (!object.ReferenceEquals(null, h_en))
-                    h_en(this, EventArgs.Empty);
+                EventHandler start_changing = m_start_changing;
+                if (!object.ReferenceEquals(null, start_changing))
+                    start_changing(this, EventArgs.Empty);
 
                 // Errors from a single notice are traced and not rethrown, so the COM source does
                 // not see them.
@@ -335,18 +335,16 @@ namespace ZendeDor.TradeManager
                             break;
                         // сообщения о событиях
                         case ETM_ChangeTypeOfEvent.trmReloadStarted:
-                            // The reload-start notice raises the ep handlers, which are the
-                            // ReloadStarted subscribers.
-                            EventHandler h_ep = ep;
-                            if (!object.ReferenceEquals(null, h_ep))
-                                h_ep(this, EventArgs.Empty);
+                            // The reload-start notice raises the ReloadStarted subscribers.
+                            EventHandler reload_started = m_reload_started;
+                            if (!object.ReferenceEquals(null, reload_started))
+                                reload_started(this, EventArgs.Empty);
                             break;
                         case ETM_ChangeTypeOfEvent.trmReloadFinished:
-                            // The reload-finish notice raises the eq handlers, which are the
-                            // ReloadFinished subscribers.
-                            EventHandler h_eq = eq;
-                            if (!object.ReferenceEquals(null, h_eq))
-                                h_eq(this, EventArgs.Empty);
+                            // The reload-finish notice raises the ReloadFinished subscribers.
+                            EventHandler reload_finished = m_reload_finished;
+                            if (!object.ReferenceEquals(null, reload_finished))
+                                reload_finished(this, EventArgs.Empty);
                             break;
                     }
                 }
@@ -357,9 +355,9 @@ namespace ZendeDor.TradeManager
             }
             finally
             {
-                EventHandler h_eo = eo;
-                if (!object.ReferenceEquals(null, h_eo))
-                    h_eo(this, EventArgs.Empty);
+                EventHandler finish_changing = m_finish_changing;
+                if (!object.ReferenceEquals(null, finish_changing))
+                    finish_changing(this, EventArgs.Empty);
             }
         }
 

@@ -45,9 +45,9 @@ namespace ZendeDor.TradeManager
         private void fire_change()
         {
             // Raises on the caller's thread, from one copy of the handler list.
-            EventHandler h_em = em;
-            if (!object.ReferenceEquals(h_em, null))
-                h_em(this, EventArgs.Empty);
+            EventHandler current_changed = m_current_changed;
+            if (!object.ReferenceEquals(current_changed, null))
+                current_changed(this, EventArgs.Empty);
         }
     }
 }
