@@ -350,7 +350,7 @@ namespace ZendeDor.TradeManager
                     }
                 });
 
-                FrozeCoumns("Time", "CategoryStr");
+                FreezeColumns("Time", "CategoryStr");
 
                 var text_cell = (DataGridViewCell)Grid.Columns["Text"].CellTemplate.Clone();
                 text_cell.Style.Alignment = DataGridViewContentAlignment.MiddleLeft;

@@ -21,7 +21,7 @@ namespace ZendeDor.TradeManager.Binding
         /// <summary>
         /// Tab delimiter, so pasted rows split into spreadsheet columns.
         /// </summary>
-        const string c_Delimeter = "\t";
+        const string c_Delimiter = "\t";
         /// <summary>
         /// Raised whenever any bound filter changes value.
         /// </summary>
@@ -111,7 +111,7 @@ namespace ZendeDor.TradeManager.Binding
         {
             get 
             { 
-                return SerializeUtils.Save(m_cb_binders.Select(_1 => _1.CurrentValue).ToArray());
+                return SerializeUtils.Save(m_cb_binders.Select(binder => binder.CurrentValue).ToArray());
             }
 
             set
@@ -320,7 +320,7 @@ namespace ZendeDor.TradeManager.Binding
         {
             foreach (DataGridViewCell cell in row.Cells)
             {
-                writer.Write("\"{0}\"{1}", cell.Value, c_Delimeter);
+                writer.Write("\"{0}\"{1}", cell.Value, c_Delimiter);
             }
         }
 
@@ -331,7 +331,7 @@ namespace ZendeDor.TradeManager.Binding
         {
             foreach (DataGridViewColumn column in Grid.Columns)
             {
-                writer.Write("{0}{1}", column.HeaderText, c_Delimeter);
+                writer.Write("{0}{1}", column.HeaderText, c_Delimiter);
             }
             writer.Write("\n");
         }
@@ -426,7 +426,7 @@ namespace ZendeDor.TradeManager.Binding
             // DisplayedCells.
             Grid.AutoSizeColumnsMode  =  DataGridViewAutoSizeColumnsMode.DisplayedCells;
 
-            var col_sum  =  Grid.Columns.Cast<DataGridViewColumn>().Sum(_1 => _1.Width);
+            var col_sum  =  Grid.Columns.Cast<DataGridViewColumn>().Sum(column => column.Width);
             col_sum     +=  1;
             if (col_sum < Grid.Width)
             {
@@ -481,7 +481,7 @@ namespace ZendeDor.TradeManager.Binding
             }
         }
 
-        internal void FrozeCoumns(params string[] _column_names)
+        internal void FreezeColumns(params string[] _column_names)
         {
             foreach (
                 var column in

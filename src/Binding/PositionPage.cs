@@ -251,11 +251,7 @@ namespace ZendeDor.TradeManager.Binding
             );
 
             // Profile, Account and Symbol stay frozen at the left while the other columns scroll.
-            FrozeCoumns(new string[] {
-                "Profile",
-                "Account",
-                "SymbolStr"
-            });
+            FreezeColumns("Profile", "Account", "SymbolStr");
         }
         protected override void OnSizeChanged(EventArgs e)
         {
