@@ -35,7 +35,7 @@ namespace ZendeDor.TradeManager
                     // Count is read once, so items added on the back end during the copy are not
                     // picked up by this snapshot.
                     for (int i = 0, count = m_src.Count; i < count; i++ )
-                        coll.Add((object)m_src[i]);
+                        coll.Add(m_src[i]);
 
                     return coll.ToArray();
                 }

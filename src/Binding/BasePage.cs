@@ -432,7 +432,7 @@ namespace ZendeDor.TradeManager.Binding
             {
                 // E.g. a 1000 px grid with columns totalling 800 gives a scale of 1000/801 and
                 // each column grows by about 25%.
-                var scale = (double)Grid.Width/(double)col_sum;
+                var scale = (double)Grid.Width/col_sum;
                 foreach (DataGridViewColumn column in Grid.Columns)
                     column.Width  = (int) (column.Width*scale);
             }

@@ -121,7 +121,7 @@ namespace ZendeDor.TradeManager.Binding
                             return DrawingColorHelper.IntToColor(GridSettings["FlatPosition"].Background
                                 , AlphaType.Opaque
                                 , ARGBScheme.ARGB);
-                        else if (((Position)item).Value < 0)
+                        else if (_p.Value < 0)
                             return DrawingColorHelper.IntToColor(GridSettings["ShortPosition"].Background
                                 , AlphaType.Opaque
                                 , ARGBScheme.ARGB);
@@ -130,16 +130,16 @@ namespace ZendeDor.TradeManager.Binding
                                 , AlphaType.Opaque
                                 , ARGBScheme.ARGB);
                     },
-                    colP =>
+                    item =>
                     {
                         // The foreground rule must stay in step with the background rule above, or
                         // one cell would mix colors from two states.
-                        Position _p = (Position)colP;
+                        Position _p = (Position)item;
                         if (_p.Value == 0)
                             return DrawingColorHelper.IntToColor(GridSettings["FlatPosition"].Foreground
                                 , AlphaType.Opaque
                                 , ARGBScheme.ARGB);
-                        else if (((Position)colP).Value < 0)
+                        else if (_p.Value < 0)
                             return DrawingColorHelper.IntToColor(GridSettings["ShortPosition"].Foreground
                                 , AlphaType.Opaque
                                 , ARGBScheme.ARGB);
@@ -164,7 +164,7 @@ namespace ZendeDor.TradeManager.Binding
                         return DrawingColorHelper.IntToColor(GridSettings["FlatQuantity"].Background
                             , AlphaType.Opaque
                             , ARGBScheme.ARGB);
-                    else if (((Position)item).Value <= 0)
+                    else if (_p.Value <= 0)
                         return DrawingColorHelper.IntToColor(GridSettings["NegativeQuantity"].Background
                             , AlphaType.Opaque
                             , ARGBScheme.ARGB);
@@ -173,14 +173,14 @@ namespace ZendeDor.TradeManager.Binding
                             , AlphaType.Opaque
                             , ARGBScheme.ARGB);
                 },
-                colP =>
+                item =>
                 {
-                    Position _p = (Position)colP;
+                    Position _p = (Position)item;
                     if (_p.Value == 0)
                         return DrawingColorHelper.IntToColor(GridSettings["FlatQuantity"].Foreground
                             , AlphaType.Opaque
                             , ARGBScheme.ARGB);
-                    else if (((Position)colP).Value <= 0)
+                    else if (_p.Value <= 0)
                         return DrawingColorHelper.IntToColor(GridSettings["NegativeQuantity"].Foreground
                             , AlphaType.Opaque
                             , ARGBScheme.ARGB);
@@ -201,7 +201,7 @@ namespace ZendeDor.TradeManager.Binding
                             , AlphaType.Opaque
                             , ARGBScheme.ARGB);
                     }
-                , colP =>
+                , item =>
                     {
                         return DrawingColorHelper.IntToColor(GridSettings["AveragePrice"].Foreground
                             , AlphaType.Opaque
@@ -223,7 +223,7 @@ namespace ZendeDor.TradeManager.Binding
                             return DrawingColorHelper.IntToColor(GridSettings["FlatOpenPL"].Background
                                 , AlphaType.Opaque
                                 , ARGBScheme.ARGB);
-                        else if (!(((Position)item).OpenPL > 0))
+                        else if (!(_p.OpenPL > 0))
                             return DrawingColorHelper.IntToColor(GridSettings["NegativeOpenPL"].Background
                                 , AlphaType.Opaque
                                 , ARGBScheme.ARGB);
@@ -232,14 +232,14 @@ namespace ZendeDor.TradeManager.Binding
                                 , AlphaType.Opaque
                                 , ARGBScheme.ARGB);
                     },
-                colP =>
+                item =>
                 {
-                    Position _p = (Position)colP;
+                    Position _p = (Position)item;
                     if (_p.OpenPL == 0)
                         return DrawingColorHelper.IntToColor(GridSettings["FlatOpenPL"].Foreground
                             , AlphaType.Opaque
                             , ARGBScheme.ARGB);
-                    else if (!(((Position)colP).OpenPL > 0))
+                    else if (!(_p.OpenPL > 0))
                         return DrawingColorHelper.IntToColor(GridSettings["NegativeOpenPL"].Foreground
                             , AlphaType.Opaque
                             , ARGBScheme.ARGB);

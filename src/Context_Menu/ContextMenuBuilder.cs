@@ -79,7 +79,7 @@ namespace ZendeDor.TradeManager.Context_Menu
                     // type other than T throws.
                     m_impl = mId == ETM_Commands.TM_Comm_Flatten_Everything || mId == ETM_Commands.TM_Comm_Cancel_All_Orders
                         ? new[] { mCmdFactory.CreateCommand(mId, null) }
-                        : mGrid.SelectedRows.Cast<DataGridViewRow>().Select(dgv_r => (object)((T)dgv_r.DataBoundItem).Object).Select(item=>mCmdFactory.CreateCommand(mId, item)).ToArray();
+                        : mGrid.SelectedRows.Cast<DataGridViewRow>().Select(dgv_r => ((T)dgv_r.DataBoundItem).Object).Select(item=>mCmdFactory.CreateCommand(mId, item)).ToArray();
                 }
 
                 #endregion
