@@ -90,9 +90,9 @@ namespace ZendeDor.TradeManager{
             set {
                 // The old value is read back through the getter, so a new value that stores the
                 // same whole day raises no event.
-                var _2check = From;
+                var old_from = From;
                 m_src.from = _date_time2ao_date( value );
-                if( _2check != From && null != CurrentChanged )
+                if( old_from != From && null != CurrentChanged )
                     CurrentChanged( this, EventArgs.Empty );
             }
         }
@@ -109,9 +109,9 @@ namespace ZendeDor.TradeManager{
         public DateTime To  {
             get { return _ao_date2date_time( m_src.to ); }
             set {
-                var _2check = To;
+                var old_to = To;
                 m_src.to = _date_time2ao_date( value );
-                if( _2check != To && null != CurrentChanged )
+                if( old_to != To && null != CurrentChanged )
                     CurrentChanged( this, EventArgs.Empty );
             }
         }
@@ -121,11 +121,11 @@ namespace ZendeDor.TradeManager{
         /// setting From and To separately would.
         /// </summary>
         public void Set( DateTime from, DateTime to )  {
-            var _2check = From;
+            var old_from = From;
             m_src.from = _date_time2ao_date( from );
-            var _2check2 = To;
+            var old_to = To;
             m_src.to = _date_time2ao_date( to );
-            if( _2check != From || _2check2 != To ) {
+            if( old_from != From || old_to != To ) {
                 if( null != CurrentChanged )
                     CurrentChanged( this, EventArgs.Empty );
             }
@@ -168,10 +168,10 @@ namespace ZendeDor.TradeManager{
         public MCSymbolInfo CurrentSymbol {
             get  {
                 _check_for_disposed();
-                MCSymbolInfo _rst = default( MCSymbolInfo );
+                MCSymbolInfo result = default( MCSymbolInfo );
                 // Fills both fields of the default struct through out parameters in one COM call.
-                m_prof.ManualTrading.GetCurrentSymbolEx( out _rst.symbol, out _rst.data_feed );
-                return _rst;
+                m_prof.ManualTrading.GetCurrentSymbolEx( out result.symbol, out result.data_feed );
+                return result;
             }
             set  {
                 _check_for_disposed();
@@ -218,7 +218,7 @@ namespace ZendeDor.TradeManager{
             _check_for_disposed();
             // One MTPA order is built per OrderParams, keeping their order; the returned ids come
             // from the platform call.
-            return m_prof.ManualTrading.PlaceOCOGroupOrders( oco_type, ( from _1 in orders select _1.AsMTPA ).ToArray() );
+            return m_prof.ManualTrading.PlaceOCOGroupOrders( oco_type, ( from order in orders select order.AsMTPA ).ToArray() );
         }
         public void ModifyOrder( int order_id, OrderParams order, ATCenterProxy.interop.MTPA_ModifiableOrderFields fields_for_modify ) {
             _check_for_disposed();
@@ -280,21 +280,21 @@ namespace ZendeDor.TradeManager{
         void _src_OnItemChanged( ATCenterProxy.interop.ETM_ChangeTypeOfEvent kind_of_changes, object[] _items ) {
             switch( kind_of_changes ) {
                 case ATCenterProxy.interop.ETM_ChangeTypeOfEvent.ETM_ChangeAdd:
-                    foreach( var _1 in _items ) {
-                        var _2 = (ATCenterProxy.interop.CProfile) _1;
-                        var _3 = default( TradingProfile );
-                        if( m_items.TryGetValue( _2.ID, out _3 ) )
-                            _3.Dispose();
-                        m_items[ _2.ID ] = new TradingProfile( _2 );
+                    foreach( var item in _items ) {
+                        var profile = (ATCenterProxy.interop.CProfile) item;
+                        var old = default( TradingProfile );
+                        if( m_items.TryGetValue( profile.ID, out old ) )
+                            old.Dispose();
+                        m_items[ profile.ID ] = new TradingProfile( profile );
                     }
                     break;
                 case ATCenterProxy.interop.ETM_ChangeTypeOfEvent.ETM_ChangeRemove:
-                    foreach( var _1 in _items ) {
-                        var _profile_id = ( (ATCenterProxy.interop.CProfile)_1 ).ID;
-                        var _3 = default( TradingProfile );
-                        if( m_items.TryGetValue( _profile_id, out _3 ) ) {
+                    foreach( var item in _items ) {
+                        var _profile_id = ( (ATCenterProxy.interop.CProfile)item ).ID;
+                        var profile = default( TradingProfile );
+                        if( m_items.TryGetValue( _profile_id, out profile ) ) {
                             m_items.Remove( _profile_id );
-                            _3.Dispose();
+                            profile.Dispose();
                         }
                     }
                     break;
@@ -304,14 +304,14 @@ namespace ZendeDor.TradeManager{
             // Disposes and drops the old wrappers before rebuilding, so reloading leaves no stale
             // event subscriptions.
             _clear_items();
-            foreach( var _1 in (object[]) m_src.Profiles ) {
-                var _2 = (ATCenterProxy.interop.CProfile) _1;
-                m_items[ _2.ID ] = new TradingProfile( _2 );
+            foreach( var item in (object[]) m_src.Profiles ) {
+                var profile = (ATCenterProxy.interop.CProfile) item;
+                m_items[ profile.ID ] = new TradingProfile( profile );
             }
         }
         private void _clear_items() {
-            foreach( var _1 in m_items.Values )
-                _1.Dispose();
+            foreach( var profile in m_items.Values )
+                profile.Dispose();
             m_items.Clear();
         }
 
