@@ -247,9 +247,9 @@ namespace ZendeDor.TradeManager
             private class MessageCategoryFilterThunk : BindingList<string>, IListFilter<string>
             {
                 readonly IListFilter<ETM_MessageCategory> m_impl;
-                public MessageCategoryFilterThunk(IListFilter<ETM_MessageCategory> statesImpl)
+                public MessageCategoryFilterThunk(IListFilter<ETM_MessageCategory> categoryImpl)
                 {
-                    m_impl = statesImpl;
+                    m_impl = categoryImpl;
                     foreach (string str in s_values.Values)
                         Add(str);
                 }

@@ -26,12 +26,12 @@ namespace ZendeDor.TradeManager.Binding
             private readonly ComboBox     m_cb;
             private readonly IListFilter<string> m_filter;
             private readonly BasePage m_parent;
-            public ListFilter2ComboBoxBinder(ComboBox m_cb, IListFilter<string> m_filter, BasePage _parent)
+            public ListFilter2ComboBoxBinder(ComboBox _cb, IListFilter<string> _filter, BasePage _parent)
             {
                 m_parent         =  _parent;
 
-                this.m_cb        =  m_cb;
-                this.m_filter    =  m_filter;
+                m_cb             =  _cb;
+                m_filter         =  _filter;
 
                 m_cb.SelectedValueChanged += _cb_SelectedValueChanged;
 
@@ -192,12 +192,12 @@ namespace ZendeDor.TradeManager.Binding
             }
             private readonly System.Windows.Forms.Timer m_monitor = new Timer();
 
-            public DateTimeFilter2DateTimePickerBinder(DateTimePicker mFrom, DateTimePicker mTo, IDateTimeFilter mFilter, BasePage mParent)
+            public DateTimeFilter2DateTimePickerBinder(DateTimePicker _from, DateTimePicker _to, IDateTimeFilter _filter, BasePage _parent)
             {
-                m_from                        =  mFrom;
-                m_to                          =  mTo;
-                m_filter                      =  mFilter;
-                m_parent                      =  mParent;
+                m_from                        =  _from;
+                m_to                          =  _to;
+                m_filter                      =  _filter;
+                m_parent                      =  _parent;
 
                 m_filter.CurrentChanged      +=  _filter_CurrentChanged;
 

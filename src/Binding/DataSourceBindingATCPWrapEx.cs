@@ -45,11 +45,11 @@ namespace ZendeDor.TradeManager.Binding
             RaiseListChangedEvents = false;
         }
 
-        protected override void Dispose(bool disposed)
+        protected override void Dispose(bool disposing)
         {
-            base.Dispose(disposed);
+            base.Dispose(disposing);
             // Only explicit disposal unhooks the handlers.
-            if (!disposed)
+            if (!disposing)
                 return;
 
             m_src.ReloadComplete -= _src_FinishDataChanging;

@@ -71,15 +71,15 @@ namespace ZendeDor.TradeManager.Context_Menu
                 #region Writing easily
 
                 /// Create aggregate from item
-                public AggCmd(DataGridView mGrid, ETM_Commands mId, ITC_CommandsFactory mCmdFactory)
+                public AggCmd(DataGridView _grid, ETM_Commands _id, ITC_CommandsFactory _cmd_factory)
                 {
                     // Flatten Everything and Cancel All Orders name no row: one command, whatever
                     // the selection. Others make one command per selected row, built from the
                     // row's native object. ToArray creates them once per AggCmd. A row bound to a
                     // type other than T throws.
-                    m_impl = mId == ETM_Commands.TM_Comm_Flatten_Everything || mId == ETM_Commands.TM_Comm_Cancel_All_Orders
-                        ? new[] { mCmdFactory.CreateCommand(mId, null) }
-                        : mGrid.SelectedRows.Cast<DataGridViewRow>().Select(dgv_r => ((T)dgv_r.DataBoundItem).Object).Select(item=>mCmdFactory.CreateCommand(mId, item)).ToArray();
+                    m_impl = _id == ETM_Commands.TM_Comm_Flatten_Everything || _id == ETM_Commands.TM_Comm_Cancel_All_Orders
+                        ? new[] { _cmd_factory.CreateCommand(_id, null) }
+                        : _grid.SelectedRows.Cast<DataGridViewRow>().Select(dgv_r => ((T)dgv_r.DataBoundItem).Object).Select(item=>_cmd_factory.CreateCommand(_id, item)).ToArray();
                 }
 
                 #endregion
@@ -115,11 +115,11 @@ namespace ZendeDor.TradeManager.Context_Menu
             
             #region Construction
 
-            public ToolStripMenuItemCmd(ETM_Commands mId, string cmd_name, ITC_CommandsFactory mCmdFactory, ToolStripDropDown menu, DataGridView mGrid) : base(cmd_name)
+            public ToolStripMenuItemCmd(ETM_Commands _id, string cmd_name, ITC_CommandsFactory _cmd_factory, ToolStripDropDown menu, DataGridView _grid) : base(cmd_name)
             {
-                m_cmd_factory = mCmdFactory;
-                m_grid        = mGrid;
-                m_id          = mId;
+                m_cmd_factory = _cmd_factory;
+                m_grid        = _grid;
+                m_id          = _id;
                 // The page rebuilds its menu while the menu opens, after the Opening handlers
                 // were taken, so a new item takes its state here.
                 Enabled       = Cmd.Enabled;
