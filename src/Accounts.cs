@@ -56,7 +56,7 @@ namespace ZendeDor.TradeManager
                     List<object> l = new List<object>();
                     // The count is read once, so items the server adds while the list is being
                     // copied are not included.
-                    for (int i = 0, i1 = m_src.Count; i < i1; i++)
+                    for (int i = 0, count = m_src.Count; i < count; i++)
                         l.Add(m_src[i]);
                     return l.ToArray();
                 }

@@ -298,7 +298,7 @@ namespace ZendeDor.TradeManager
                         {ETM_MessageCategory.MSG_ERROR,               Resource.MessageCategoryFilterThunk_MessageCategoryFilterThunk_Error},
                     };
 
-                private static readonly Dictionary<string, ETM_MessageCategory> s_reverse_values = s_values.ToDictionary(_1 => _1.Value, _1 => _1.Key);
+                private static readonly Dictionary<string, ETM_MessageCategory> s_reverse_values = s_values.ToDictionary(pair => pair.Value, pair => pair.Key);
 
                 public bool ResetEmptyFilter2Default
                 {

@@ -467,7 +467,7 @@ namespace ZendeDor.TradeManager.Binding
             /// fails to load.
             /// </summary>
             private static readonly IDictionary<string, ETM_FilterOrdersStates> s_reverse_values =
-                s_values.ToDictionary(_1 => _1.Value, _1 => _1.Key);
+                s_values.ToDictionary(pair => pair.Value, pair => pair.Key);
 
             public OrderStatesFilterThunk(IListFilter<ETM_FilterOrdersStates> statesImpl)
             {

@@ -76,7 +76,7 @@ namespace ZendeDor.TradeManager.Binding
         {
             get
             {
-                return PersistDataStg.Save(this, _1=>_1.LayoutPersistData);
+                return PersistDataStg.Save(this, page=>page.LayoutPersistData);
             }
             set
             {
@@ -102,7 +102,7 @@ namespace ZendeDor.TradeManager.Binding
         {
             get
             {
-                return PersistDataStg.Save(this, _1=>_1.WspPersistData);
+                return PersistDataStg.Save(this, page=>page.WspPersistData);
             }
             set
             {
