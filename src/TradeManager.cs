@@ -105,7 +105,7 @@ namespace ZendeDor.TradeManager
         
         #region Properties
 
-        #region Interface Impelemntation
+        #region Interface Implementation
 
         public ITradingProfile[] TradingProfiles
         {

@@ -81,7 +81,7 @@ namespace ZendeDor.TradeManager.Binding
             set
             {
                 #region Note
-                /// If not use @see m_control_created then we can call AccountsManagerControl_Load
+                /// If not use @see m_control_created then we can call TradeManagerControl_Load
                 /// just here. NOTE: LayoutPersistData invoked always first then WspPersistData.
                 /// But this is not persistent code and we can not predict all the cases since
                 /// enviroment can be used by third part.
@@ -90,8 +90,8 @@ namespace ZendeDor.TradeManager.Binding
                 SuspendLayout();
 
                 // Pages must be initialized before data is applied to them. The guard in
-                // AccountsManagerControl_Load makes a repeat call a no-op.
-                AccountsManagerControl_Load(null, null);
+                // TradeManagerControl_Load makes a repeat call a no-op.
+                TradeManagerControl_Load(null, null);
                 PersistDataStg.Load(value, this, (page, data)=>{page.LayoutPersistData = data; });
 
                 ResumeLayout(true);
@@ -108,7 +108,7 @@ namespace ZendeDor.TradeManager.Binding
             {
                 // Page data arriving from a workspace load should not be reported back as a user
                 // change through WSPContentChanged.
-                AccountsManagerControl_Load(null, null);
+                TradeManagerControl_Load(null, null);
                 m_dont_fire_wsp_changes = true;
                 try
                 {
@@ -160,7 +160,7 @@ namespace ZendeDor.TradeManager.Binding
         /// <summary>
         /// Runs once, from whichever comes first: the Load event or either persist-data setter.
         /// </summary>
-        private void AccountsManagerControl_Load(object sender, EventArgs e)
+        private void TradeManagerControl_Load(object sender, EventArgs e)
         {
             if (m_control_created)
                 return;
@@ -276,7 +276,7 @@ namespace ZendeDor.TradeManager.Binding
             Controls.Add(AccountManagerTAB);
             Name = "TradeManagerControl";
             Size = new System.Drawing.Size(953, 379);
-            Load += new System.EventHandler(AccountsManagerControl_Load);
+            Load += new System.EventHandler(TradeManagerControl_Load);
             AccountManagerTAB.ResumeLayout(false);
             ResumeLayout(false);
 
