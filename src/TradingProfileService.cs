@@ -86,31 +86,31 @@ namespace ZendeDor.TradeManager{
         }
 
         public DateTime From  {
-            get { return _ao_date2date_time( m_src.from ); }
+            get { return _oa_date2date_time( m_src.from ); }
             set {
                 // The old value is read back through the getter, so a new value that stores the
                 // same whole day raises no event.
                 var old_from = From;
-                m_src.from = _date_time2ao_date( value );
+                m_src.from = _date_time2oa_date( value );
                 if( old_from != From && null != CurrentChanged )
                     CurrentChanged( this, EventArgs.Empty );
             }
         }
 
-        private static DateTime _ao_date2date_time( int _ao_dt ) {
-            return DateTime.FromOADate( _ao_dt );
+        private static DateTime _oa_date2date_time( int _oa_dt ) {
+            return DateTime.FromOADate( _oa_dt );
         }
-        private static int _date_time2ao_date( DateTime _dt ) {
+        private static int _date_time2oa_date( DateTime _dt ) {
             // The cast truncates the fraction, dropping the time of day. 1899-12-31 12:00 is OA
             // 1.5, stored as 1, and reads back as 1899-12-31 00:00.
             return (int) _dt.ToOADate();
         }
 
         public DateTime To  {
-            get { return _ao_date2date_time( m_src.to ); }
+            get { return _oa_date2date_time( m_src.to ); }
             set {
                 var old_to = To;
-                m_src.to = _date_time2ao_date( value );
+                m_src.to = _date_time2oa_date( value );
                 if( old_to != To && null != CurrentChanged )
                     CurrentChanged( this, EventArgs.Empty );
             }
@@ -122,9 +122,9 @@ namespace ZendeDor.TradeManager{
         /// </summary>
         public void Set( DateTime from, DateTime to )  {
             var old_from = From;
-            m_src.from = _date_time2ao_date( from );
+            m_src.from = _date_time2oa_date( from );
             var old_to = To;
-            m_src.to = _date_time2ao_date( to );
+            m_src.to = _date_time2oa_date( to );
             if( old_from != From || old_to != To ) {
                 if( null != CurrentChanged )
                     CurrentChanged( this, EventArgs.Empty );

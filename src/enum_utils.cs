@@ -8,8 +8,7 @@ namespace ZendeDor.TradeManager
         {
             // An IntPtr is narrowed with ToInt32, which throws if the value does not fit in 32
             // bits; any other non-int throws InvalidCastException.
-            int res = _item is IntPtr ? ((IntPtr)_item).ToInt32() : (int)_item;
-            return res;
+            return _item is IntPtr ? ((IntPtr)_item).ToInt32() : (int)_item;
         }
     }
 }
